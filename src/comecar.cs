@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class comecar : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnMouseDown()  //assim que o jogador apertar o clicar no Menu, inicia-se a cena um (jogo)
+	{
+		Application.LoadLevel (1);
+	}
+}
