@@ -65,6 +65,9 @@ namespace Jogo
 			pontosUpText.text = string.Empty;
 			comboText.text = string.Empty;
 			pontosFloat = 5.9m;
+			pilhaMochila = new Pilha<GameObject>(6); //cada jogo comeca com a mochila vazia
+			pilhaAuxUI = new Pilha<GameObject>(6);
+			bookSpawn.topoPilhaAtual = 0;
 		}
 		
 		// Update is called once per frame
