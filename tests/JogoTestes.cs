@@ -26,6 +26,12 @@ public class JogoTestes
 		return tela.Split(" | ").Where(i => i.EndsWith(" 3,8")).Select(i => i.Split(' ')[0]).ToArray();
 	}
 
+	// as cores dos livros que caem, da mais comum a menos comum
+	private string[] Cores()
+	{
+		return Caindo().GroupBy(l => l).OrderByDescending(g => g.Count()).Select(g => g.Key).ToArray();
+	}
+
 	private void Guardar(int coluna, params string[] livros)
 	{
 		Fazer("touch Player Cube" + coluna);
@@ -123,7 +129,7 @@ public class JogoTestes
 	public void TresIguaisSomemEAQuedaFazCombo()
 	{
 		Fazer("click facil", "click comecar", "wait 60.1");
-		string[] cores = Caindo().GroupBy(l => l).OrderByDescending(g => g.Count()).Select(g => g.Key).ToArray();
+		string[] cores = Cores();
 		string a = cores[0], b = cores[1], c = cores[2];
 		Guardar(0, a, b, a);
 		Guardar(1, b, a);
@@ -135,6 +141,17 @@ public class JogoTestes
 		Assert.True(combo);
 		Assert.StartsWith("Pontos: 10.4 |", tela);
 		Assert.Equal(new[] { c + " 2,0" }, tela.Split(" | ").Where(i => i.StartsWith("Livro") && !i.EndsWith(" 3,8")));
+	}
+
+	[Fact]
+	public void EstanteCheiaPerde()
+	{
+		Fazer("click facil", "click comecar", "wait 300");
+		string[] cores = Cores();
+		for (int c = 0; c < 6; c++) // xadrez de duas cores: nenhum livro toca outro da mesma cor
+			Guardar(c, Enumerable.Range(0, 6).Select(l => cores[(c + 5 - l) % 2]).ToArray());
+		Assert.Equal(36, tela.Split(" | ").Count(i => i.StartsWith("Livro") && !i.EndsWith(" 3,8")));
+		Assert.Contains("Perdeu", Fazer("wait 5"));
 	}
 
 	[Fact]
