@@ -128,19 +128,26 @@ public class JogoTestes
 	[Fact]
 	public void TresIguaisSomemEAQuedaFazCombo()
 	{
-		Fazer("click facil", "click comecar", "wait 60.1");
+		Fazer("click facil", "click comecar", "wait 120.1");
 		string[] cores = Cores();
-		string a = cores[0], b = cores[1], c = cores[2];
-		Guardar(0, a, b, a);
-		Guardar(1, b, a);
-		Guardar(2, b, c);
-		// os tres b somem (+1.5); o a de 0,2 cai em 0,1 e os tres a somem em combo (x2, +1.5 mostrado, 3.0 contado)
+		string a = cores[0], b = cores[1], c = cores[2], d = cores[3];
+		Guardar(0, d);
+		Guardar(1, a, b, a);
+		Guardar(2, b, a);
+		// o segundo espaço chega durante a espera do acerto e nao conta
+		Fazer("touch Player Cube3", "touch Player " + b, "touch Player " + c, "key Space", "wait 0.6", "key Space");
+		// d em 0,0 fica; os tres b somem (+1.5); o a de 1,2 cai em 1,1 e os tres a somem em combo (x2, +1.5 mostrado, 3.0 contado)
 		bool combo = false;
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < 24; i++)
 			combo |= Fazer("wait 0.25").Contains("Combo: x2 | PontosUp: +1.5");
 		Assert.True(combo);
 		Assert.StartsWith("Pontos: 10.4 |", tela);
-		Assert.Equal(new[] { c + " 2,0" }, tela.Split(" | ").Where(i => i.StartsWith("Livro") && !i.EndsWith(" 3,8")));
+		Assert.Equal(new[] { d + " 0,0", c + " 3,0" }, tela.Split(" | ").Where(i => i.StartsWith("Livro") && !i.EndsWith(" 3,8")).OrderBy(i => i[^3]));
+		// um acerto que derruba sem novo acerto fecha a sequencia: o do espaço seguinte nao e combo
+		Guardar(4, b, a, a, a);
+		Fazer("wait 1");
+		Guardar(5, a, a, a);
+		Assert.StartsWith("Pontos: 13.4 |", Fazer("wait 3"));
 	}
 
 	[Fact]

@@ -22,6 +22,7 @@ namespace Jogo
 		private bool perdeu;
 		private GameObject perdeuConjunto;
 		private float timer = 0; //controla a frequencia de desempilhamento da estante
+		private bool desempilhando = false; //impede outro desempilhamento enquanto a adjacencia ainda é verificada
 
 		GameObject[,] estanteMatriz = new GameObject[6,6]; //cria uma matriz de tamanho 6x6
 
@@ -76,9 +77,10 @@ namespace Jogo
 			if (timer < 1)
 				timer += 2 * Time.deltaTime; //cronometra para poder evitar chamadas de desempilhar enquanto adjacencia ainda é verificada
 			
-			if (timer >= 1 && Input.GetKeyDown(KeyCode.Space) && colunaEstanteAtual != null) 
+			if (timer >= 1 && !desempilhando && Input.GetKeyDown(KeyCode.Space) && colunaEstanteAtual != null) 
 			{
 				timer = 0;
+				desempilhando = true;
 				StartCoroutine (CoDesempilha());
 			}
 
@@ -144,7 +146,9 @@ namespace Jogo
 				}
 			}
 
+			combo = 0; //cada espaço comeca uma nova sequencia de combos
 			yield return StartCoroutine (this.TrataAdjacencia ());
+			desempilhando = false;
 		}
 
 		void OnTriggerEnter(Collider col)
@@ -192,7 +196,8 @@ namespace Jogo
 							}
 						}
 
-						yield return StartCoroutine (this.DescerLivros ());
+						if (adj.Count > 2) //so desce livros depois de um acerto, senao o combo seria zerado
+							yield return StartCoroutine (this.DescerLivros ());
 
 						adj = new List<int[]> ();
 					}
