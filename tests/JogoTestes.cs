@@ -159,6 +159,8 @@ public class JogoTestes
 			Guardar(c, Enumerable.Range(0, 6).Select(l => cores[(c + 5 - l) % 2]).ToArray());
 		Assert.Equal(36, tela.Split(" | ").Count(i => i.StartsWith("Livro") && !i.EndsWith(" 3,8")));
 		Assert.Contains("Perdeu", Fazer("wait 5"));
+		Fazer("click menu", "click comecar", "wait 2.1");
+		Assert.Single(Caindo());
 	}
 
 	[Fact]

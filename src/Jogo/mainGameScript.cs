@@ -69,6 +69,7 @@ namespace Jogo
 			pilhaMochila = new Pilha<GameObject>(6); //cada jogo comeca com a mochila vazia
 			pilhaAuxUI = new Pilha<GameObject>(6);
 			bookSpawn.topoPilhaAtual = 0;
+			Time.timeScale = 1f; //quem perdeu e voltou pelo menu tambem joga com o tempo normal
 		}
 		
 		// Update is called once per frame
