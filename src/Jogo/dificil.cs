@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Jogo
 {
-	public class dificil : UnityEngine.MonoBehaviour
+	public class dificil : MonoBehaviour
 	{
 		// Use this for initialization
 		void Start()

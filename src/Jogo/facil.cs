@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Jogo
 {
-	public class facil : UnityEngine.MonoBehaviour
+	public class facil : MonoBehaviour
 	{
 		// Use this for initialization
 		void Start()

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Jogo
 {
-	public class medio : UnityEngine.MonoBehaviour
+	public class medio : MonoBehaviour
 	{
 		// Use this for initialization
 		void Start()
