@@ -287,8 +287,7 @@ namespace Jogo
 			}
 
 			if (lin <= 4 && estanteMatriz [col, lin + 1] != null) {
-				int ccr = estanteMatriz [col, lin + 1].name [5] - 48;
-				if (ccr == cor) {
+				if (estanteMatriz [col, lin + 1].name [5] - 48 == cor) {
 
 					aux [0] = col;
 					aux [1] = lin+1;
