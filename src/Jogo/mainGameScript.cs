@@ -13,7 +13,7 @@ namespace Jogo
 		private TextMesh pontosUpText;
 		private static TextMesh pontosDownText;
 
-        public static decimal pontosFloat; //pontos controlados 
+        public static decimal pontosValor; //pontos controlados 
 		private int combo;
 		private decimal pontosUp;
 		private decimal valorLivro = 0.5m;
@@ -33,7 +33,7 @@ namespace Jogo
 		public static IEnumerator PontosDown(decimal p) 
 		{
             pontosDownText.text = "-0.4";
-            pontosFloat+= p;
+            pontosValor+= p;
  			yield return new WaitForSeconds(1);
             pontosDownText.text = string.Empty;
         }
@@ -65,7 +65,7 @@ namespace Jogo
 			pontosDownText.text = string.Empty;
 			pontosUpText.text = string.Empty;
 			comboText.text = string.Empty;
-			pontosFloat = 5.9m;
+			pontosValor = 5.9m;
 			pilhaMochila = new Pilha<GameObject>(6); //cada jogo comeca com a mochila vazia
 			pilhaAuxUI = new Pilha<GameObject>(6);
 			bookSpawn.topoPilhaAtual = 0;
@@ -90,8 +90,8 @@ namespace Jogo
 
 			flagMochilaCheia = pilhaMochila.PilhaCheia ();
 
-			if (pontosFloat >= 0.00m) {
-				pontos.text = decimal.Round (pontosFloat, 1, System.MidpointRounding.AwayFromZero).ToString (); //Round serve para exibir os pontos com apenas 1 casa decimal
+			if (pontosValor >= 0.00m) {
+				pontos.text = decimal.Round (pontosValor, 1, System.MidpointRounding.AwayFromZero).ToString (); //Round serve para exibir os pontos com apenas 1 casa decimal
  
 				bool p = true; //p = perdeu
 				for (int i = 0; i < 6; i++) {
@@ -189,7 +189,7 @@ namespace Jogo
 							pontosUp = valorLivro * adj.Count;
 							StartCoroutine (this.PontosUp (pontosUp));
 							pontosUp *= combo; //calcula os pontos ganhos com combo
-							pontosFloat += pontosUp;
+							pontosValor += pontosUp;
 
 							foreach (int[] a in adj) { //matando todos os livros de mesma cor
 								yield return StartCoroutine (estanteMatriz [a [0], a [1]].GetComponent<bookSpawn> ().setAcerto());
