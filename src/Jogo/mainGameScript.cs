@@ -195,10 +195,9 @@ namespace Jogo
 								yield return StartCoroutine (estanteMatriz [a [0], a [1]].GetComponent<bookSpawn> ().setAcerto());
 								estanteMatriz [a [0], a [1]] = null; //garante que a posição na estante esteja vazia
 							}
-						}
 
-						if (adj.Count > 2) //so desce livros depois de um acerto, senao o combo seria zerado
-							yield return StartCoroutine (this.DescerLivros ());
+							yield return StartCoroutine (this.DescerLivros ()); //so desce livros depois de um acerto, senao o combo seria zerado
+						}
 
 						adj = new List<int[]> ();
 					}
